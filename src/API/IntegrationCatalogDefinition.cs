@@ -10,6 +10,8 @@
  * delete the channel and exception-subchannel rows that reference the item, then delete the item
  * and its link rows.
  */
+using MOMProtocol;
+
 namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 {
 	/// <summary>

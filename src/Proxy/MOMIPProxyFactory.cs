@@ -6,6 +6,8 @@
  */
 using System;
 
+using MOMProtocol;
+
 namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.Proxy
 {
     /// <summary>

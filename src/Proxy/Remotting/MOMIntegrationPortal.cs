@@ -3,9 +3,9 @@ using System.Runtime.Remoting;
 using System.Data;
 using System.Runtime.Remoting.Messaging;
 using System.Xml.Serialization;
-using IMOMIntegrationPortal;
+using MOMProtocol;
 using SelsaRo.AIF.MOM.Common;
-using ConditionExpressionsFilter;
+using SelsaRo.AIF.MOM.MOMMessageFilter;
 using SelsaRo.AIF.MOM.MOMIntegrationPortal.Proxy.Remotting;
 
 namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.Proxy.Remotting
