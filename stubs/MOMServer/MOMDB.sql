@@ -1,0 +1,22 @@
+-- Stand-in for the portal's SQL Server database: the tables, columns and view that the client
+-- API's SQL and the stand-in server use, on SQLite. Applied each time a database is opened, so
+-- every statement may run again. Text compares case-insensitively, as SQL Server's default
+-- collation does.
+CREATE TABLE IF NOT EXISTS IB_Entities (ID INTEGER PRIMARY KEY AUTOINCREMENT, EntityTag TEXT COLLATE NOCASE, FriendName TEXT COLLATE NOCASE, ExtendProperties TEXT, Des TEXT);
+CREATE TABLE IF NOT EXISTS IB_AppSys (ID INTEGER PRIMARY KEY, EntityID INT, AppSys TEXT COLLATE NOCASE, FriendName TEXT COLLATE NOCASE, Des TEXT);
+CREATE TABLE IF NOT EXISTS IB_AppType (ID INTEGER PRIMARY KEY AUTOINCREMENT, AppType TEXT COLLATE NOCASE, FriendName TEXT COLLATE NOCASE, ExtendProperties TEXT, Des TEXT, AppSysID INT, ParentID INT DEFAULT 0);
+CREATE TABLE IF NOT EXISTS IB_AppTag (ID INTEGER PRIMARY KEY AUTOINCREMENT, AppTag TEXT COLLATE NOCASE, FriendName TEXT COLLATE NOCASE, ExtendProperties TEXT, Des TEXT, AppTypeID INT);
+CREATE TABLE IF NOT EXISTS IB_MsgType (ID INTEGER PRIMARY KEY AUTOINCREMENT, MsgType TEXT COLLATE NOCASE, FriendName TEXT COLLATE NOCASE, MsgFormatSchema TEXT, ExtendProperties TEXT, Des TEXT, AppTypeID INT, MsgTypeCategoryID INT, MsgFilterID INT);
+CREATE TABLE IF NOT EXISTS IB_MsgFilter (ID INTEGER PRIMARY KEY AUTOINCREMENT, FilterName TEXT COLLATE NOCASE);
+INSERT OR IGNORE INTO IB_MsgFilter (ID, FilterName) VALUES (1, 'XPathFilter');
+CREATE TABLE IF NOT EXISTS MOM_MsgTypeCategories (ID INTEGER PRIMARY KEY AUTOINCREMENT, MsgTypeCategory TEXT COLLATE NOCASE);
+INSERT OR IGNORE INTO MOM_MsgTypeCategories (ID, MsgTypeCategory) VALUES (1, 'Default');
+CREATE TABLE IF NOT EXISTS IB_AppTag_MsgType (ID INTEGER PRIMARY KEY AUTOINCREMENT, AppTagID INT, MsgTypeID INT);
+CREATE TABLE IF NOT EXISTS IB_EndPoint (ID TEXT COLLATE NOCASE PRIMARY KEY, ProtocolID TEXT COLLATE NOCASE, ProtocolParams TEXT, AppTagID INT);
+CREATE TABLE IF NOT EXISTS IB_MsgChannel (ID TEXT COLLATE NOCASE PRIMARY KEY, ChannelName TEXT COLLATE NOCASE,
+    OriginAppSys INT, OriginAppType INT, OriginAppTag INT, OriginMsgType INT,
+    TargetAppSys INT, TargetAppType INT, TargetAppTag INT, TargetMsgType INT,
+    IsSubscription INT, FilterExpression TEXT, ExtendProperties TEXT);
+CREATE TABLE IF NOT EXISTS IB_ExceptionReportSubChannel (ID TEXT COLLATE NOCASE PRIMARY KEY, OriginAppSys INT, OriginAppType INT, OriginAppTag INT, OriginMsgType INT);
+CREATE TABLE IF NOT EXISTS IB_MsgDistributed (ID TEXT COLLATE NOCASE PRIMARY KEY, IsTerminated INT DEFAULT 0);
+CREATE VIEW IF NOT EXISTS V_IB_Entities AS SELECT ID, EntityTag, FriendName FROM IB_Entities;
