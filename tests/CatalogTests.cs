@@ -17,8 +17,8 @@ namespace SelsaRo.AIF.MOM.Tests
     {
         private static object Value(IntegrationCatalogDefinition catalog, string sSql)
         {
-            DataTable table = catalog.MOMPortal.GetData(sSql).Tables[0];
-            return table.Rows.Count > 0 ? table.Rows[0][0] : null;
+            DataRow row = Row(catalog, sSql);
+            return row != null ? row[0] : null;
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 
 using SelsaRo.AIF.MOM.MOMIntegrationPortal.API;
@@ -41,6 +42,15 @@ namespace SelsaRo.AIF.MOM.Tests
             int iAppTypeID = catalog.RegisterApplictionType("Orders", "Orders", null, "ERP", out sError);
             int iAppTagID = catalog.RegisterAppTag("OrderService", "Order service", sEndpointText, null, iAppTypeID, new int[] { iMsgTypeID }, out sError);
             return new int[] { iAppTypeID, iMsgTypeID, iAppTagID };
+        }
+
+        /// <summary>
+        /// The first row that sSql reads through the catalog's portal; null when there is none.
+        /// </summary>
+        protected static DataRow Row(IntegrationCatalogDefinition catalog, string sSql)
+        {
+            DataTable table = catalog.MOMPortal.GetData(sSql).Tables[0];
+            return table.Rows.Count > 0 ? table.Rows[0] : null;
         }
 
         public virtual void Dispose()

@@ -27,8 +27,7 @@ namespace SelsaRo.AIF.MOM.Tests
 
         private DataRow Row(string sSql)
         {
-            DataTable table = _catalog.MOMPortal.GetData(sSql).Tables[0];
-            return table.Rows.Count > 0 ? table.Rows[0] : null;
+            return Row(_catalog, sSql);
         }
 
         [Fact]
