@@ -38,12 +38,12 @@ namespace SelsaRo.AIF.MOM.Tests
             string sChannelID = _subscriptions.Subscibe(_source, new IntegrationEntity("WMS", "Inbound", "Receiver", "OrderIn"),
                 new XPath("/Order[Amount>100]"), props);
 
-            DataRow channel = Row("SELECT FilterExpression,ExtendProperties,TargetAppTag,TargetMsgType FROM IB_MsgChannel WHERE ID='" + sChannelID + "'");
+            DataRow channel = Row("SELECT FilterExpression,ExtendProperties,TargetAppTag,TargetMsgType,TargetAppType FROM IB_MsgChannel WHERE ID='" + sChannelID + "'");
             Assert.Contains("/Order[Amount&gt;100]", (string)channel[0]);
             Assert.Contains("A&amp;B", (string)channel[1]);
             DataRow msgType = Row("SELECT ID,AppTypeID FROM IB_MsgType WHERE MsgType='OrderIn'");
             Assert.Equal(channel[3], msgType[0]);
-            Assert.Equal(0, msgType[1]);
+            Assert.Equal(channel[4], msgType[1]);
             Assert.NotNull(Row("SELECT ID FROM IB_AppTag_MsgType WHERE AppTagID=" + channel[2] + " AND MsgTypeID=" + channel[3]));
 
             string sStatic = _subscriptions.SubscibeByNewConsumer(_source, new IntegrationEntity("WMS", "Inbound", "Receiver", "OrderIn"), null, null);
@@ -70,7 +70,7 @@ namespace SelsaRo.AIF.MOM.Tests
 
             string sBaseChannel = _subscriptions.Subscibe(_source, new IntegrationEntity("WMS", "Inbound", "Receiver", "E_BaseMessage"), null, null);
             Assert.True(_subscriptions.UnRegSub(sBaseChannel));
-            Assert.NotNull(Row("SELECT ID FROM IB_MsgType WHERE MsgType='E_BaseMessage' AND AppTypeID=0"));
+            Assert.NotNull(Row("SELECT ID FROM IB_MsgType WHERE MsgType='E_BaseMessage' AND AppTypeID=(SELECT ID FROM IB_AppType WHERE AppType='Inbound')"));
         }
 
         [Fact]

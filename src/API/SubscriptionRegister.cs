@@ -311,7 +311,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 
                     int nMsgTypeID = -1;
                     //得到MsgTypeID
-                    sqlStr = string.Format("SELECT ID FROM IB_MsgType WHERE AppTypeID=0 AND MsgType='{1}'"
+                    sqlStr = string.Format("SELECT ID FROM IB_MsgType WHERE AppTypeID={0} AND MsgType='{1}'"
                                                         , nEntityID, EscapeSql(desEntity.MsgType));
 
                     ds = MOMsPortal.GetData(sqlStr);

@@ -258,7 +258,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal
 
         /// <summary>
         /// Writes a subscription channel from the origin's message type to the consumer's, which
-        /// lives under AppTypeID 0 and is made, and linked to the consumer's AppTag, when missing.
+        /// lives under the consumer's AppType and is made, and linked to the consumer's AppTag, when missing.
         /// Returns the channel ID; "" with an error when a key is not found.
         /// </summary>
         public string SubscibeByNewConsumer(string sMsgChannelID, string sChannelName, string sOriginEntity, string sOriginAppType,
@@ -269,11 +269,11 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal
             {
                 int[] origin = ResolveIDs(con, sOriginEntity, sOriginAppType, sOriginAppTag, sOriginMsgType);
                 int[] target = ResolveIDs(con, sTargetEntity, sTargetAppType, sTargetAppTag, null);
-                target[3] = FindID(con, "SELECT ID FROM IB_MsgType WHERE MsgType=@p0 AND AppTypeID=0", sTargetMsgType);
+                target[3] = FindID(con, "SELECT ID FROM IB_MsgType WHERE MsgType=@p0 AND AppTypeID=@p1", sTargetMsgType, target[1]);
                 if (target[3] <= 0)
                 {
                     target[3] = AppendRow(con, "IB_MsgType", "MsgType=@p0 AND AppTypeID=@p2", "MsgType,FriendName,AppTypeID,MsgTypeCategoryID,MsgFilterID",
-                        sTargetMsgType, sTargetMsgType, 0, FindID(con, "SELECT TOP 1 ID FROM MOM_MsgTypeCategories"), -1);
+                        sTargetMsgType, sTargetMsgType, target[1], FindID(con, "SELECT TOP 1 ID FROM MOM_MsgTypeCategories"), -1);
                 }
                 if (FindID(con, "SELECT ID FROM IB_AppTag_MsgType WHERE AppTagID=@p0 AND MsgTypeID=@p1", target[2], target[3]) <= 0)
                 {
