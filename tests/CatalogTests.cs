@@ -45,6 +45,12 @@ namespace SelsaRo.AIF.MOM.Tests
 
             Assert.Equal(-1, catalog.RegisterApplictionType("Orders", "Orders", null, "Unknown", out sError));
             Assert.Equal("EntityTag不能为空.", sError);
+
+            // With the AppSys rows of ERP and CRM swapped, the tag leads to the AppSys and not the entity ID.
+            int iCrmAppSysID = catalog.RegisterEntityTag("CRM", "Customers", null, out sError);
+            Assert.True(catalog.MOMPortal.ExecuteNonQuery("UPDATE IB_AppSys SET EntityID=" + (iAppSysID + iCrmAppSysID) + "-EntityID"));
+            int iLeadsID = catalog.RegisterApplictionType("Leads", "Leads", null, "CRM", out sError);
+            Assert.Equal(iAppSysID, Value(catalog, "SELECT AppSysID FROM IB_AppType WHERE ID=" + iLeadsID));
         }
 
         [Fact]

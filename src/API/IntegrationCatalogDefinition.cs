@@ -198,9 +198,9 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                 }
 
 				int iEntityID = -1;
-				// The string key is resolved against IB_Entities. The entity ID found here is what
-				// the later Append call and fallback query use in the AppSys position.
-				string sql = string.Format("SELECT ID FROM IB_Entities WITH (NOLOCK) WHERE IB_Entities.EntityTag='{0}'", EscapeSql(sEntityTag));
+				// The string key is resolved through IB_Entities to the entity's IB_AppSys row. The
+				// AppSys ID found here is what the later Append call and fallback query use.
+				string sql = string.Format("SELECT IB_AppSys.ID FROM IB_AppSys WITH (NOLOCK) INNER JOIN IB_Entities WITH (NOLOCK) ON IB_AppSys.EntityID=IB_Entities.ID WHERE IB_Entities.EntityTag='{0}'", EscapeSql(sEntityTag));
 				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
