@@ -165,6 +165,23 @@ namespace SelsaRo.AIF.MOM.Tests
         }
 
         [Fact]
+        public void UnRegisterEntityTagDeletesTheChannelsOfItsAppSys()
+        {
+            IntegrationCatalogDefinition catalog = Catalog();
+            string sError;
+            int iErpAppSysID = catalog.RegisterEntityTag("ERP", "Enterprise", null, out sError);
+            int iCrmAppSysID = catalog.RegisterEntityTag("CRM", "Customers", null, out sError);
+            // ERP's entity ID now names CRM's AppSys, and the other way round.
+            Assert.True(catalog.MOMPortal.ExecuteNonQuery("UPDATE IB_AppSys SET EntityID=" + (iErpAppSysID + iCrmAppSysID) + "-EntityID"));
+            Assert.True(catalog.MOMPortal.ExecuteNonQuery(string.Format(
+                "INSERT INTO IB_MsgChannel(ID,OriginAppSys,TargetAppSys) VALUES('erp',{0},0),('crm',{1},0);INSERT INTO IB_ExceptionReportSubChannel(ID,OriginAppSys) VALUES('erp',{0}),('crm',{1})",
+                iCrmAppSysID, iErpAppSysID)));
+            Assert.True(catalog.UnRegisterEntityTag("ERP", out sError));
+            Assert.Equal("crm", Value(catalog, "SELECT ID FROM IB_MsgChannel"));
+            Assert.Equal("crm", Value(catalog, "SELECT ID FROM IB_ExceptionReportSubChannel"));
+        }
+
+        [Fact]
         public void ServiceEndpointBindingSetAndGet()
         {
             IntegrationCatalogDefinition catalog = Catalog();

@@ -1099,12 +1099,12 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 					return false;
 				}
 
-				// The IB_Entities ID is what is compared with the OriginAppSys and TargetAppSys
-				// columns here. The last batch also uses it to find AppSys rows through EntityID.
-				sql = string.Format("DELETE FROM IB_MsgChannel WHERE OriginAppSys={0} OR TargetAppSys={1}", iEntityID, iEntityID);
+				// The OriginAppSys and TargetAppSys columns are compared with the IDs of the entity's
+				// AppSys rows, found through EntityID as in the last batch.
+				sql = string.Format("DELETE FROM IB_MsgChannel WHERE OriginAppSys IN (SELECT ID FROM IB_AppSys WHERE EntityID={0}) OR TargetAppSys IN (SELECT ID FROM IB_AppSys WHERE EntityID={1})", iEntityID, iEntityID);
 				MOMsPortal.ExecuteNonQuery(sql);
 
-				sql = string.Format("DELETE FROM IB_ExceptionReportSubChannel WHERE OriginAppSys={0}", iEntityID);
+				sql = string.Format("DELETE FROM IB_ExceptionReportSubChannel WHERE OriginAppSys IN (SELECT ID FROM IB_AppSys WHERE EntityID={0})", iEntityID);
 				MOMsPortal.ExecuteNonQuery(sql);
 
 				// AppSys rows are deleted before the entity they refer to, in a single batch whose
