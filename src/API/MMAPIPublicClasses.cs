@@ -150,8 +150,15 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 			momPortal.Open();
 			// The portal takes the message type before the application tag, which is not the order
 			// the constructor uses.
-			bool retVal = momPortal.UnRegMsgType(EntityTag, AppType, MsgType, AppTag);
-			momPortal.Close();
+			bool retVal;
+			try
+			{
+				retVal = momPortal.UnRegMsgType(EntityTag, AppType, MsgType, AppTag);
+			}
+			finally
+			{
+				momPortal.Close();
+			}
 
 			return retVal;
 		}
@@ -283,8 +290,8 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
         {
             // An empty table gives an empty string, not an empty element. Otherwise one item
             // element is appended per entry, in Hashtable enumeration order rather than insertion
-            // order. Each value is passed through XmlFormatAll, and the description attribute is
-            // always empty.
+            // order. Each key and value is passed through XmlFormatAll, and the description
+            // attribute is always empty.
             if (_exProperties != null && _exProperties.Count > 0)
             {
                 string strRet = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>" +
@@ -292,7 +299,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                 foreach (object key in _exProperties.Keys)
                 {
                     strRet = strRet +
-                             "<item key=\"" + key.ToString() + "\" value=\"" + XMLUtility.XmlFormatAll(_exProperties[key].ToString()) + "\" description=\"\" />";
+                             "<item key=\"" + XMLUtility.XmlFormatAll(key.ToString()) + "\" value=\"" + XMLUtility.XmlFormatAll(_exProperties[key].ToString()) + "\" description=\"\" />";
                 }
                 
                 strRet = strRet + "</momExtendProperties>";
