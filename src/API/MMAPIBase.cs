@@ -175,10 +175,18 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                         }
                     }
                     // Open runs only at creation, so every later read returns the portal already
-                    // opened.
+                    // opened. A portal whose Open throws is not cached, so the next read tries again.
                     if (_momPortal != null)
                     {
-                        _momPortal.Open();
+                        try
+                        {
+                            _momPortal.Open();
+                        }
+                        catch
+                        {
+                            _momPortal = null;
+                            throw;
+                        }
                     }
                 }
 
