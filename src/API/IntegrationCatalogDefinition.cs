@@ -595,9 +595,9 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 
 		/// <summary>
 		/// Stores the endpoint's protocol settings for an AppTag in IB_EndPoint. If a row exists,
-		/// the first one has its ProtocolParams replaced; otherwise a row is inserted with a
-		/// newid() ID and the configuration's Name as ProtocolID. It returns false with sError set
-		/// for a null configuration, empty serialized text, a null proxy or a failed statement.
+		/// the first one has its ProtocolID and ProtocolParams replaced; otherwise a row is
+		/// inserted with a newid() ID and the configuration's Name as ProtocolID. It returns false
+		/// with sError set for a null configuration, empty serialized text, a null proxy or a failed statement.
 		/// </summary>
 		private bool SetServiceEndpointBinding(SelsaRo.AIF.MOM.MOMProtocol.ProtocolConfiguration endpointCfg, int iAppTagID, out string sError)
 		{
@@ -629,7 +629,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				{
 					// The ID is turned into text and compared as a quoted literal in the UPDATE.
 					string sEndpointID = ds.Tables[0].Rows[0][0].ToString();
-					sql = string.Format("UPDATE IB_EndPoint SET ProtocolParams='{0}' WHERE ID='{1}'", EscapeSql(sProtocolParams), EscapeSql(sEndpointID));
+					sql = string.Format("UPDATE IB_EndPoint SET ProtocolID='{0}',ProtocolParams='{1}' WHERE ID='{2}'", EscapeSql(endpointCfg.Name), EscapeSql(sProtocolParams), EscapeSql(sEndpointID));
 					// The empty true branch means success falls through to the return true at the
 					// end.
 					if(MOMsPortal.ExecuteNonQuery(sql))
@@ -702,8 +702,8 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 		{
 			// Adds or updates the service endpoint named sCode under iAppTypeID, stores its
 			// protocol binding and links it to each message type ID given. A returned ID with a
-			// non-empty sError means the AppTag exists but its endpoint binding failed, because
-			// the binding's result only reaches the caller through sError.
+			// non-empty sError means the AppTag exists but its update or endpoint binding failed,
+			// because those results only reach the caller through sError.
 			sError = "";
 			if (MOMsPortal != null)
 			{
@@ -724,10 +724,14 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				{
 					iAppTagID = (int)(ds.Tables[0].Rows[0][0]);
                     // The binding is refreshed only if ModifyAppTagForIB succeeds. If it fails,
-                    // the existing ID is still returned and sError stays empty.
+                    // the existing ID is still returned with the portal's error in sError.
                     if (MOMsPortal.ModifyAppTagForIB(true, iAppTagID, sCode, sName, sExpandProperty, "", iAppTypeID))
 					{
 						this.SetServiceEndpointBinding(endpointCfg, iAppTagID, out sError);
+					}
+					else
+					{
+						sError = MOMsPortal.GetError("ModifyAppTagForIB");
 					}
 
 					// A null or empty iMsgIDs adds no links. Otherwise one relation call is made
@@ -807,6 +811,10 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 						// Goes through the text overload, which parses the configuration before
 						// storing it.
 						this.SetServiceEndpointBinding(endpointCfg, iAppTagID, out sError);
+					}
+					else
+					{
+						sError = MOMsPortal.GetError("ModifyAppTagForIB");
 					}
 
 					if(iMsgIDs != null && iMsgIDs.Length > 0)

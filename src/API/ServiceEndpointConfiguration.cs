@@ -141,7 +141,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
             {
                 // If more than one row comes back, only the first matching endpoint is updated.
                 sServiceID = ds.Tables[0].Rows[0][0].ToString();
-                sqlStr = string.Format("UPDATE IB_EndPoint SET ProtocolParams='{0}' WHERE ID='{1}'", EscapeSql(stryProtocolParams), EscapeSql(sServiceID));
+                sqlStr = string.Format("UPDATE IB_EndPoint SET ProtocolID='{0}',ProtocolParams='{1}' WHERE ID='{2}'", EscapeSql(endpointCfg.Name), EscapeSql(stryProtocolParams), EscapeSql(sServiceID));
 
                 if (false == MOMsPortal.ExecuteNonQuery(sqlStr))
                 {
