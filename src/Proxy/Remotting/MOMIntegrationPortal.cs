@@ -100,6 +100,8 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.Proxy.Remotting
 	                __oInternalObj.Logout(__sSessionID);
 	            }
 	      	}catch{}
+	        __oInternalObj = null;
+	        __sSessionID = "";
 	        __isClosed=true;
         }
         #endregion
