@@ -597,7 +597,8 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 		/// Stores the endpoint's protocol settings for an AppTag in IB_EndPoint. If a row exists,
 		/// the first one has its ProtocolID and ProtocolParams replaced; otherwise a row is
 		/// inserted with a newid() ID and the configuration's Name as ProtocolID. It returns false
-		/// with sError set for a null configuration, empty serialized text, a null proxy or a failed statement.
+		/// with sError set for a null configuration, empty serialized text, a null proxy or a
+		/// failed statement.
 		/// </summary>
 		private bool SetServiceEndpointBinding(SelsaRo.AIF.MOM.MOMProtocol.ProtocolConfiguration endpointCfg, int iAppTagID, out string sError)
 		{
