@@ -78,7 +78,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				{
 					sError = MOMsPortal.GetError("AppendIBEntity");
 					string sql = string.Format("SELECT ID FROM V_IB_Entities WITH (NOLOCK) WHERE EntityTag='{0}'", EscapeSql(sCode));
-					System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					System.Data.DataSet ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -99,7 +99,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 					// into RegisterApplictionType as iEntityTagId, where it is compared with
 					// IB_AppType.AppSysID.
 					string sql = string.Format("SELECT ID FROM IB_AppSys WITH (NOLOCK) WHERE EntityID={0}", iEntityTagID);
-					System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					System.Data.DataSet ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -151,7 +151,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				{
 					sError = MOMsPortal.GetError("AppendAppTypeForIB");
 					string sql = string.Format("SELECT ID FROM IB_AppType WITH (NOLOCK) WHERE AppType='{0}' AND AppSysID={1}", EscapeSql(sCode), iEntityTagId);
-					System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					System.Data.DataSet ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -201,7 +201,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				// The string key is resolved through IB_Entities to the entity's IB_AppSys row. The
 				// AppSys ID found here is what the later Append call and fallback query use.
 				string sql = string.Format("SELECT IB_AppSys.ID FROM IB_AppSys WITH (NOLOCK) INNER JOIN IB_Entities WITH (NOLOCK) ON IB_AppSys.EntityID=IB_Entities.ID WHERE IB_Entities.EntityTag='{0}'", EscapeSql(sEntityTag));
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -225,7 +225,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 					// code under the resolved parent and return its ID with the error cleared.
 					sError = MOMsPortal.GetError("AppendAppTypeForIB");
 					sql = string.Format("SELECT ID FROM IB_AppType WITH (NOLOCK) WHERE AppType='{0}' AND AppSysID={1}", EscapeSql(sCode), iEntityID);
-					ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -277,7 +277,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				// proxy as is.
 				int iFilterID = -1;
 				string sql = "SELECT TOP 1 ID FROM IB_MsgFilter WITH (NOLOCK) WHERE FilterName='XPathFilter'";
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -298,7 +298,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				if (sMsgCategory != null && sMsgCategory.Trim().Length > 0)
 				{
 					sql = string.Format("SELECT ID FROM MOM_MsgTypeCategories WITH (NOLOCK) WHERE MsgTypeCategory='{0}'", EscapeSql(sMsgCategory));
-					ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -311,7 +311,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 					// Used both when no name was given and when the name matched no row. TOP 1 has
 					// no ORDER BY, so the query itself does not fix which category row is picked.
 					sql = "SELECT TOP 1 ID FROM MOM_MsgTypeCategories";
-					ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -343,7 +343,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 					// should judge success by the returned ID.
 					sError = MOMsPortal.GetError("AppendMsgTypeForIB");
 					sql = string.Format("SELECT ID FROM IB_MsgType WITH (NOLOCK) WHERE MsgType='{0}' AND AppTypeID={1}", EscapeSql(sCode), iAppTypeID);
-					ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -394,7 +394,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 
 				int iFilterID = -1;
 				string sql = "SELECT TOP 1 ID FROM IB_MsgFilter WITH (NOLOCK) WHERE FilterName='XPathFilter'";
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -411,7 +411,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				if(iMsgCategoryID <= 0)
 				{
 					sql = "SELECT TOP 1 ID FROM MOM_MsgTypeCategories WITH (NOLOCK)";
-					ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -433,7 +433,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				{
 					sError = MOMsPortal.GetError("AppendMsgTypeForIB");
 					sql = string.Format("SELECT ID FROM IB_MsgType WITH (NOLOCK) WHERE MsgType='{0}' AND AppTypeID={1}", EscapeSql(sCode), iAppTypeID);
-					ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -489,7 +489,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				// returned is used.
 				int iAppTypeID = -1;
 				string sql = string.Format("SELECT IB_AppType.ID FROM IB_AppType WITH (NOLOCK) INNER JOIN (SELECT IB_AppSys.ID FROM IB_AppSys WITH (NOLOCK) INNER JOIN IB_Entities WITH (NOLOCK) ON IB_AppSys.EntityID=IB_Entities.ID WHERE IB_Entities.EntityTag='{0}') AS A ON IB_AppType.AppSysID=A.ID WHERE IB_AppType.AppType='{1}'", EscapeSql(sEntityTag), EscapeSql(sAppType));
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -523,7 +523,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				// ID and the category, then add the type or update an existing one.
 				int iFilterID = -1;
 				sql = "SELECT TOP 1 ID FROM IB_MsgFilter WITH (NOLOCK) WHERE FilterName='XPathFilter'";
-				ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -539,7 +539,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				if (sMsgCategory != null && sMsgCategory.Trim().Length > 0)
 				{
 					sql = string.Format("SELECT ID FROM MOM_MsgTypeCategories WITH (NOLOCK) WHERE MsgTypeCategory='{0}'", EscapeSql(sMsgCategory));
-					ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -550,7 +550,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				if(iMsgCategory <= 0)
 				{
 					sql = "SELECT TOP 1 ID FROM MOM_MsgTypeCategories WITH (NOLOCK)";
-					ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -569,7 +569,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				{
 					sError = MOMsPortal.GetError("AppendMsgTypeForIB");
 					sql = string.Format("SELECT ID FROM IB_MsgType WITH (NOLOCK) WHERE MsgType='{0}' AND AppTypeID={1}", EscapeSql(sCode), iAppTypeID);
-					ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+					ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
 						ds.Tables[0].Rows.Count > 0)
@@ -623,7 +623,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				// If several endpoint rows share this AppTagID, only the first one read is
 				// updated.
 				string sql = string.Format("SELECT ID FROM IB_EndPoint WITH (NOLOCK) WHERE AppTagID={0}", iAppTagID);
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -718,7 +718,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                 // The AppTag is matched by code within the given AppType, so the same code under
                 // another AppType counts as a different endpoint.
                 string sql = string.Format("SELECT ID FROM IB_AppTag WITH (NOLOCK) WHERE AppTag='{0}' AND AppTypeID={1}", EscapeSql(sCode), iAppTypeID);
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -801,7 +801,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 
 				int iAppTagID = -1;
                 string sql = string.Format("SELECT ID FROM IB_AppTag WITH (NOLOCK) WHERE AppTag='{0}' AND AppTypeID={1}", EscapeSql(sCode), iAppTypeID);
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -887,7 +887,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				// Same join as in RegisterMessageType: from the EntityTag, through IB_AppSys, to
 				// the AppType with this name.
 				string sql = string.Format("SELECT IB_AppType.ID FROM IB_AppType WITH (NOLOCK) INNER JOIN (SELECT IB_AppSys.ID FROM IB_AppSys WITH (NOLOCK) INNER JOIN IB_Entities WITH (NOLOCK) ON IB_AppSys.EntityID=IB_Entities.ID WHERE IB_Entities.EntityTag='{0}') AS A ON IB_AppType.AppSysID=A.ID WHERE IB_AppType.AppType='{1}'", EscapeSql(sEntityTag), EscapeSql(sAppType));
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -902,7 +902,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 
 				int iAppTagID = -1;
 				sql = string.Format("SELECT ID FROM IB_AppTag WITH (NOLOCK) WHERE AppTag='{0}' AND AppTypeID={1}", EscapeSql(sAppTag), iAppTypeID);
-				ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -968,7 +968,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 
 				int iAppTypeID = -1;
 				string sql = string.Format("SELECT IB_AppType.ID FROM IB_AppType WITH (NOLOCK) INNER JOIN (SELECT IB_AppSys.ID FROM IB_AppSys WITH (NOLOCK) INNER JOIN IB_Entities WITH (NOLOCK) ON IB_AppSys.EntityID=IB_Entities.ID WHERE IB_Entities.EntityTag='{0}') AS A ON IB_AppType.AppSysID=A.ID WHERE IB_AppType.AppType='{1}'", EscapeSql(sEntityTag), EscapeSql(sAppType));
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -984,7 +984,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				int iMsgTypeID = -1;
 				int iMsgFilterID = -1;
 				sql = string.Format("SELECT ID,MsgFilterID FROM IB_MsgType WITH (NOLOCK) WHERE MsgType='{0}' AND AppTypeID={1}", EscapeSql(sMsgType), iAppTypeID);
-				ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -1044,7 +1044,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 
 				int iAppTypeID = -1;
 				string sql = string.Format("SELECT IB_AppType.ID FROM IB_AppType WITH (NOLOCK) INNER JOIN (SELECT IB_AppSys.ID FROM IB_AppSys WITH (NOLOCK) INNER JOIN IB_Entities WITH (NOLOCK) ON IB_AppSys.EntityID=IB_Entities.ID WHERE IB_Entities.EntityTag='{0}') AS A ON IB_AppType.AppSysID=A.ID WHERE IB_AppType.AppType='{1}'", EscapeSql(sEntityTag), EscapeSql(sAppType));
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -1095,7 +1095,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 
 				int iEntityID = -1;
 				string sql = string.Format("SELECT ID FROM IB_Entities WITH (NOLOCK) WHERE EntityTag='{0}'", EscapeSql(sEntityTag));
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -1162,7 +1162,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 
 				int iAppTypeID = -1;
 				string sql = string.Format("SELECT IB_AppType.ID FROM IB_AppType WITH (NOLOCK) INNER JOIN (SELECT IB_AppSys.ID FROM IB_AppSys WITH (NOLOCK) INNER JOIN IB_Entities WITH (NOLOCK) ON IB_AppSys.EntityID=IB_Entities.ID WHERE IB_Entities.EntityTag='{0}') AS A ON IB_AppType.AppSysID=A.ID WHERE IB_AppType.AppType='{1}'", EscapeSql(sEntityTag), EscapeSql(sAppType));
-				System.Data.DataSet ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				System.Data.DataSet ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
@@ -1178,7 +1178,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				int iMsgTypeID = -1;
 				int iMsgFilterID = -1;
 				sql = string.Format("SELECT ID,MsgFilterID FROM IB_MsgType WITH (NOLOCK) WHERE MsgType='{0}' AND AppTypeID={1}", EscapeSql(sMsgType), iAppTypeID);
-				ds = (System.Data.DataSet)MOMsPortal.GetData(sql);
+				ds = MOMsPortal.GetData(sql);
 				if(ds != null && 
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
