@@ -197,7 +197,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                     sExpandProperty = extendProperties.ToString();
                 }
 
-				int iEntityID = -1;
+				int iAppSysID = -1;
 				// The string key is resolved through IB_Entities to the entity's IB_AppSys row. The
 				// AppSys ID found here is what the later Append call and fallback query use.
 				string sql = string.Format("SELECT IB_AppSys.ID FROM IB_AppSys WITH (NOLOCK) INNER JOIN IB_Entities WITH (NOLOCK) ON IB_AppSys.EntityID=IB_Entities.ID WHERE IB_Entities.EntityTag='{0}'", EscapeSql(sEntityTag));
@@ -206,25 +206,25 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 					ds.Tables.Count > 0 &&
 					ds.Tables[0].Rows.Count > 0)
 				{
-					iEntityID = (int)(ds.Tables[0].Rows[0][0]);
+					iAppSysID = (int)(ds.Tables[0].Rows[0][0]);
 				}
 
 				// A missing entity always fails here. This includes a null or empty sEntityTag,
 				// because EscapeSql returns null and string.Format renders it as ''. The
 				// message-type overload that takes strings instead registers a missing entity.
-				if(iEntityID <= 0)
+				if(iAppSysID <= 0)
 				{
 					sError = "EntityTag不能为空.";
 					return -1;
 				}
 
-                int iAppTypeID = MOMsPortal.AppendAppTypeForIB(sCode, sName, sExpandProperty, "", iEntityID);
+                int iAppTypeID = MOMsPortal.AppendAppTypeForIB(sCode, sName, sExpandProperty, "", iAppSysID);
 				if(iAppTypeID <= 0)
 				{
 					// Same fallback as the ID-based overload: find an existing AppType with this
 					// code under the resolved parent and return its ID with the error cleared.
 					sError = MOMsPortal.GetError("AppendAppTypeForIB");
-					sql = string.Format("SELECT ID FROM IB_AppType WITH (NOLOCK) WHERE AppType='{0}' AND AppSysID={1}", EscapeSql(sCode), iEntityID);
+					sql = string.Format("SELECT ID FROM IB_AppType WITH (NOLOCK) WHERE AppType='{0}' AND AppSysID={1}", EscapeSql(sCode), iAppSysID);
 					ds = MOMsPortal.GetData(sql);
 					if(ds != null && 
 						ds.Tables.Count > 0 &&
@@ -644,10 +644,9 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				}
 				else
 				{
-                    string sProtocolID = endpointCfg.Name;
 				    // Each parameter value is quoted. ProtocolID and ProtocolParams pass through
 				    // EscapeSql; iAppTagID is an int formatted into the text.
-				    sql = string.Format("INSERT INTO IB_EndPoint(ID,ProtocolID,ProtocolParams,AppTagID) VALUES(newid(),'{0}','{1}','{2}')", EscapeSql(sProtocolID), EscapeSql(sProtocolParams), iAppTagID);
+				    sql = string.Format("INSERT INTO IB_EndPoint(ID,ProtocolID,ProtocolParams,AppTagID) VALUES(newid(),'{0}','{1}','{2}')", EscapeSql(endpointCfg.Name), EscapeSql(sProtocolParams), iAppTagID);
 					if(MOMsPortal.ExecuteNonQuery(sql))
 					{
 					}

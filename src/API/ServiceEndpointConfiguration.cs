@@ -120,8 +120,8 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
             // The serialized form of endpointCfg is what gets stored, and
             // GetServiceEndpointBinding later parses it back. An empty serialization is therefore
             // rejected the same way as a null object.
-            string stryProtocolParams = endpointCfg.ToString();
-            if (null == stryProtocolParams || stryProtocolParams.Length <= 0)
+            string sProtocolParams = endpointCfg.ToString();
+            if (null == sProtocolParams || sProtocolParams.Length <= 0)
             {
                 sError = "endpointCfg参数为空.";
                 return false;
@@ -136,12 +136,12 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                 , EscapeSql(sAppTag));
 
             DataSet ds = MOMsPortal.GetData(sqlStr);
-            string sServiceID;
+            string sEndpointID;
             if (null != ds && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
                 // If more than one row comes back, only the first matching endpoint is updated.
-                sServiceID = ds.Tables[0].Rows[0][0].ToString();
-                sqlStr = string.Format("UPDATE IB_EndPoint SET ProtocolID='{0}',ProtocolParams='{1}' WHERE ID='{2}'", EscapeSql(endpointCfg.Name), EscapeSql(stryProtocolParams), EscapeSql(sServiceID));
+                sEndpointID = ds.Tables[0].Rows[0][0].ToString();
+                sqlStr = string.Format("UPDATE IB_EndPoint SET ProtocolID='{0}',ProtocolParams='{1}' WHERE ID='{2}'", EscapeSql(endpointCfg.Name), EscapeSql(sProtocolParams), EscapeSql(sEndpointID));
 
                 if (false == MOMsPortal.ExecuteNonQuery(sqlStr))
                 {
@@ -182,9 +182,8 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 
                 // The configuration's Name is stored as ProtocolID, and the database generates the
                 // row ID with newid().
-                string key =endpointCfg.Name;
                 sqlStr = string.Format("INSERT INTO IB_EndPoint(ID,ProtocolID,ProtocolParams,AppTagID) VALUES(newid(),'{0}','{1}','{2}')"
-                    , EscapeSql(key), EscapeSql(stryProtocolParams), nAppTagID);
+                    , EscapeSql(endpointCfg.Name), EscapeSql(sProtocolParams), nAppTagID);
 
                 if (false == MOMsPortal.ExecuteNonQuery(sqlStr))
                 {

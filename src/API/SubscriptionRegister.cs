@@ -188,7 +188,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 
                 // Both stay -1 when the channel row is missing, which makes the positive checks
                 // below skip cleanup.
-                int nEntityID = -1;
+                int nAppTagID = -1;
                 int nDesMsgTypeID = -1;
 
                 // The two selected columns are cast to int below, so they must hold integer
@@ -198,10 +198,9 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                 DataSet ds = MOMsPortal.GetData(sqlStr);
                 if (null != ds && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
-                    // The first column is passed to DeleteMsgTypeAndAppTagRelationForIB as the
-                    // application-side ID, and the second is used as the destination message type
-                    // ID.
-                    nEntityID = (int)ds.Tables[0].Rows[0][0];
+                    // The channel's target AppTag and message type, whose relation is removed
+                    // below.
+                    nAppTagID = (int)ds.Tables[0].Rows[0][0];
                     nDesMsgTypeID = (int)ds.Tables[0].Rows[0][1];
 
                     // 删除订阅通道;
@@ -210,7 +209,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                         // Cleanup runs only when both IDs are positive. The channel itself is
                         // already deleted at this point, so the method returns true whatever the
                         // cleanup does.
-                        if (nEntityID > 0 && nDesMsgTypeID > 0)
+                        if (nAppTagID > 0 && nDesMsgTypeID > 0)
                         {
                             //检查‘转’通道是否被其他动态订阅使用
                             bool isOccupy = false;
@@ -229,7 +228,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                             // The message type is deleted only after its relation to the
                             // application tag has been removed; if that removal fails, the type
                             // stays.
-                            if ((false==isOccupy) && MOMsPortal.DeleteMsgTypeAndAppTagRelationForIB(nEntityID, nDesMsgTypeID))
+                            if ((false==isOccupy) && MOMsPortal.DeleteMsgTypeAndAppTagRelationForIB(nAppTagID, nDesMsgTypeID))
                             {
                                 MOMsPortal.DeleteMsgTypeForIB(nDesMsgTypeID);
 
@@ -276,18 +275,16 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                     MOMSrvCommon.Log.WriteDebug(
                         string.Format("UnRegSubWithDesMsgType删除订阅通道[{0}]成功.", channelID));
 
-                    int nEntityID = -1;
-                    // nEntityID holds an IB_AppType ID here; it is used as AppTypeID in the tag
-                    // lookup below.
+                    int nAppTypeID = -1;
                     string sqlStr = string.Format("SELECT IB_AppType.ID FROM IB_AppType INNER JOIN (SELECT IB_AppSys.ID FROM IB_AppSys INNER JOIN IB_Entities ON IB_AppSys.EntityID=IB_Entities.ID WHERE IB_Entities.EntityTag='{0}') AS A ON IB_AppType.AppSysID=A.ID WHERE IB_AppType.AppType='{1}'",
                         EscapeSql(desEntity.EntityTag), EscapeSql(desEntity.AppType)); 
                     DataSet ds = MOMsPortal.GetData(sqlStr);
                     if (null != ds && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                     {
-                        nEntityID = (int)ds.Tables[0].Rows[0][0];
+                        nAppTypeID = (int)ds.Tables[0].Rows[0][0];
                     }
 
-                    if (nEntityID <= 0)
+                    if (nAppTypeID <= 0)
                     {
                         return ret;
                     }
@@ -296,7 +293,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                     int nAppTagID = -1;
                     //得到AppTagID
                     sqlStr = string.Format("SELECT ID FROM IB_AppTag WHERE AppTypeID={0} AND AppTag='{1}'"
-                                                        , nEntityID, EscapeSql(desEntity.AppTag));
+                                                        , nAppTypeID, EscapeSql(desEntity.AppTag));
 
                     ds = MOMsPortal.GetData(sqlStr);
                     if (null != ds && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
@@ -312,7 +309,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                     int nMsgTypeID = -1;
                     //得到MsgTypeID
                     sqlStr = string.Format("SELECT ID FROM IB_MsgType WHERE AppTypeID={0} AND MsgType='{1}'"
-                                                        , nEntityID, EscapeSql(desEntity.MsgType));
+                                                        , nAppTypeID, EscapeSql(desEntity.MsgType));
 
                     ds = MOMsPortal.GetData(sqlStr);
                     if (null != ds && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
