@@ -631,12 +631,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 					// The ID is turned into text and compared as a quoted literal in the UPDATE.
 					string sEndpointID = ds.Tables[0].Rows[0][0].ToString();
 					sql = string.Format("UPDATE IB_EndPoint SET ProtocolID='{0}',ProtocolParams='{1}' WHERE ID='{2}'", EscapeSql(endpointCfg.Name), EscapeSql(sProtocolParams), EscapeSql(sEndpointID));
-					// The empty true branch means success falls through to the return true at the
-					// end.
-					if(MOMsPortal.ExecuteNonQuery(sql))
-					{
-					}
-					else
+					if(!MOMsPortal.ExecuteNonQuery(sql))
 					{
 						sError = MOMsPortal.GetError("ExecuteNonQuery");
 						return false;
@@ -647,10 +642,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 				    // Each parameter value is quoted. ProtocolID and ProtocolParams pass through
 				    // EscapeSql; iAppTagID is an int formatted into the text.
 				    sql = string.Format("INSERT INTO IB_EndPoint(ID,ProtocolID,ProtocolParams,AppTagID) VALUES(newid(),'{0}','{1}','{2}')", EscapeSql(endpointCfg.Name), EscapeSql(sProtocolParams), iAppTagID);
-					if(MOMsPortal.ExecuteNonQuery(sql))
-					{
-					}
-					else
+					if(!MOMsPortal.ExecuteNonQuery(sql))
 					{
 						sError = MOMsPortal.GetError("ExecuteNonQuery");
 						return false;

@@ -61,8 +61,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.Proxy
                 default:
                     // Any enum value outside the three handled cases is rejected with an
                     // exception.
-                    Exception ex = new Exception("CommunicationType error!"); /*note:网络传输开关错误!*/
-                    throw ex;
+                    throw new Exception("CommunicationType error!"); /*note:网络传输开关错误!*/
             }
         }
 
@@ -77,7 +76,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.Proxy
             // MOMIPLocalHelper and not null.
             IMOMIntegrationPortalForClient momPortal = CreateMOMPortal(".", Common.CommunicationType.LOCAL);
 
-            ((momPortal as MOMIPLocalHelper)).MOMDBConStr = sMOMDbConStr;
+            (momPortal as MOMIPLocalHelper).MOMDBConStr = sMOMDbConStr;
 
             return momPortal;
         }
