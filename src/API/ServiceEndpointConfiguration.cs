@@ -74,13 +74,13 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
             {
                 // A database null in ProtocolParams converts to an empty string here, so it falls
                 // through to the no-endpoint error below.
-                string sObject = ds.Tables[0].Rows[0][0].ToString();
+                string sProtocolParams = ds.Tables[0].Rows[0][0].ToString();
 
 
 
-                if (null != sObject && sObject.Length > 0)
+                if (null != sProtocolParams && sProtocolParams.Length > 0)
                 {
-                    return ProtocolConfigurationHelper.GetProtocolConfiguration(sObject);
+                    return ProtocolConfigurationHelper.GetProtocolConfiguration(sProtocolParams);
                 }
             }
 

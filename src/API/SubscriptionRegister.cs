@@ -85,9 +85,9 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                     bDynamic = false;
                 }
 
-                // One fresh GUID is passed both as the first identifier and as the channel ID.
+                // One fresh GUID is passed both as the channel ID and as the channel name.
                 string sguid = System.Guid.NewGuid().ToString();
-                string channelID = sguid;
+                string sChannelName = sguid;
 
                 string xCondition = "";
                 if (null != contentRouteStrategies)
@@ -115,7 +115,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                 // Both entities must be non-null, because their tag, type and message type fields
                 // are read here. The identifier returned by the portal, not the local GUID, is
                 // what this method hands back.
-                string sSmdIdentify = MOMsPortal.SubscibeByNewConsumer(sguid, channelID
+                string sChannelID = MOMsPortal.SubscibeByNewConsumer(sguid, sChannelName
                                                                        , sourceMsgEntity.EntityTag
                                                                        ,
                                                                        sourceMsgEntity.AppType, sourceMsgEntity.AppTag
@@ -128,7 +128,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                                                                        , sExtendProperties
                                                                        );
                 // A null or empty identifier means the portal did not create the channel.
-                if (sSmdIdentify != null && sSmdIdentify.Length > 0)
+                if (sChannelID != null && sChannelID.Length > 0)
                 {
                     string sSubscriType = "DynamicSubscription";
                     if (!bDynamic)
@@ -140,7 +140,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 [OriginalEntityTag={2};OriginalAppType={3};OriginalAppTag={4};OriginalMsgType={5}]
 [TargetEntityTag={6};TargetAppType={7};TargetAppTag={8};TargetMsgType={9}]
 [Expression={10}]
-[ExtendProperties={11}]", sSubscriType, sSmdIdentify
+[ExtendProperties={11}]", sSubscriType, sChannelID
                                                 , sourceMsgEntity.EntityTag, sourceMsgEntity.AppType,
                                                 sourceMsgEntity.AppTag, sourceMsgEntity.MsgType
                                                 , consumerEntity.EntityTag, consumerEntity.AppType,
@@ -153,7 +153,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
                     // exception.
                     WriteSubscriptionLog(sLog, bDynamic);
 
-                    return sSmdIdentify;
+                    return sChannelID;
                 }
                 else
                 {
