@@ -23,7 +23,7 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
         private String __sMOMServer = "";
         /// <summary>
         /// Only the constructor taking a CommunicationType sets this, so otherwise it stays at the
-        /// enum value numbered zero unless CommType is assigned.
+        /// enum's default, Remoting, unless CommType is assigned.
         /// </summary>
         private CommunicationType __communicationType;
 

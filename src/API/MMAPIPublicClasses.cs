@@ -127,9 +127,8 @@ namespace SelsaRo.AIF.MOM.MOMIntegrationPortal.API
 		/// <returns>true 成功; false 失败，具体请查看日志</returns>
 		public bool DeleteMsgType(string sMOMServer)
 		{
-			// default(CommunicationType) is the enum value numbered zero, so the connection method
-			// is whichever member has that value.
-			return DeleteMsgType(sMOMServer, default(CommunicationType));
+			// Without a communication type the portal is reached over Remoting, the enum's default.
+			return DeleteMsgType(sMOMServer, CommunicationType.Remoting);
 		}
 
         /// <summary>
